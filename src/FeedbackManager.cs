@@ -25,7 +25,7 @@ public class FeedbackManager : MonoBehaviour
     public TMP_Text goodLabel;
     public TMP_Text badLabel;
 
-	public void FeedBack (string mensaje, bool good)
+	public void FeedBack (string mensaje, bool good = false)
     {
         if (good)
         {

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.VR;
 using UnityEngine.UI;
-using Google.ProtocolBuffers;
 using UnityEngine.Events;
 using TMPro;
 using UnityEngine.EventSystems;

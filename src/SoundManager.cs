@@ -24,8 +24,14 @@ public class SoundManager : MonoBehaviour {
      *2 - Ícono
      *3 - rayo
      *4 - whooosh
+     *5 - monedas
      */
     public AudioClip[] fxClips;
+
+    public static class Sounds
+    {
+        public const int COINS = 5;
+    }
 
 	void Awake()
 	{
