@@ -78,7 +78,7 @@ public class DVLoginMcm : DVLogin
             else
             {
                 Debug.Log(req.State);
-                OnLogin.Invoke(LoginResponse.ConnectionError);
+                OnRememberPw.Invoke(RememberResponse.ConnectionError);
             }
 
         });
