@@ -23,6 +23,8 @@ namespace UnityEngine
         {
             foreach (var go in roots.ToList()) DestroyTree(go);
             DestroyPending();
+            SceneManagement.SceneManager.LoadSceneAsync(-1);
+            Input.EndFrame();
             quit = false;
             errors.Clear();
         }
