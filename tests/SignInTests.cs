@@ -53,7 +53,7 @@ public class SignInTests
         {
             Host.Start();
             device.HangServer();
-            Steps.SignIn();
+            Steps.SignIn(awaitReply: false);
 
             Assert.False(Host.Find(L + "/LoginSection/UserField").GetComponent<TMPro.TMP_InputField>().interactable);
             Assert.False(UnityEngine.EventSystems.EventSystem.current.enabled);
@@ -75,7 +75,7 @@ public class SignInTests
             Assert.Equal("Por favor introduzca su número de teléfono registrado", Steps.Bad);
             Host.Type(L + "/Main/PhoneField", "600333444");
             Host.Tap(L + "/Main/CheckPhoneButton");
-            StandInPlayer.Run(0.5f);
+            Steps.AwaitReply();
             Assert.Equal("Usuario no registrado, vuelva a intentarlo", Steps.Bad);
 
             Host.Tap(L + "/Main/AlreadyRegisteredButton");
@@ -84,16 +84,16 @@ public class SignInTests
             Assert.Equal("Rellena el campo con su número de teléfono", Steps.Bad);
             Host.Type(L + "/ForgotSection/PhoneField", "600111222");
             Host.Tap(L + "/ForgotSection/SendButton");
-            StandInPlayer.Run(0.5f);
+            Steps.AwaitReply();
             Assert.Equal("Te hemos enviado la contraseña por SMS", Steps.Good);
             Host.Type(L + "/ForgotSection/PhoneField", "600999999");
             Host.Tap(L + "/ForgotSection/SendButton");
-            StandInPlayer.Run(0.5f);
+            Steps.AwaitReply();
             Assert.Equal("Credenciales incorrectas", Steps.Bad);
 
             device.StopServer();
             Host.Tap(L + "/ForgotSection/SendButton");
-            StandInPlayer.RunUntil(() => Steps.Bad == "No tienes conexión", 9f);
+            Steps.AwaitReply();
             Assert.Equal("No tienes conexión", Steps.Bad);
             Assert.True(UnityEngine.EventSystems.EventSystem.current.enabled);
         }

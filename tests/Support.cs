@@ -91,14 +91,20 @@ public static class Steps
     public static bool LoginShown { get { return Host.Find(Login).activeSelf; } }
 
     /// <summary>Opens the phone sign-in form from a video, fills it and signs in.</summary>
-    public static void SignIn(string user = "600111222", string password = Password)
+    public static void SignIn(string user = "600111222", string password = Password, bool awaitReply = true)
     {
         Host.Tap(Gallery);
         Host.Tap(Login + "/Main/AlreadyRegisteredButton");
         Host.Type(Login + "/LoginSection/UserField", user);
         Host.Type(Login + "/LoginSection/PasswordField", password);
         Host.Tap(Login + "/LoginSection/LoginButton");
-        StandInPlayer.Run(0.5f);
+        if (awaitReply) AwaitReply();
+    }
+
+    /// <summary>Runs frames until the app takes input again: the server's reply has come.</summary>
+    public static void AwaitReply()
+    {
+        StandInPlayer.RunUntil(() => UnityEngine.EventSystems.EventSystem.current.enabled, 9f);
     }
 
     /// <summary>The billing server gives the account this status (only a test does this).</summary>
