@@ -75,8 +75,8 @@ public static class Host
         if (link != null)
         {
             var text = go.GetComponent<TMP_Text>();
-            var info = text.textInfo.linkInfo.FirstOrDefault(l => l.GetLinkID() == link);
-            if (text == null || info.GetLinkID() == null) { Console.WriteLine("no link " + link); return; }
+            var info = text == null ? default(TMP_LinkInfo) : text.textInfo.linkInfo.FirstOrDefault(l => l.GetLinkID() == link);
+            if (info.GetLinkID() == null) { Console.WriteLine("no link " + link); return; }
             float at = (info.linkTextfirstCharacterIndex + info.linkTextLength / 2f) / text.textInfo.characterCount;
             data.position = data.pressPosition = new Vector2(r.x + at * r.width, r.center.y);
         }
@@ -125,11 +125,11 @@ public static class Host
     public static string Show()
     {
         var sb = new StringBuilder();
-        foreach (var root in StandInPlayer.Roots.ToList()) Show(root, root.name, 0, sb);
+        foreach (var root in StandInPlayer.Roots.ToList()) Show(root, 0, sb);
         return sb.ToString();
     }
 
-    static void Show(GameObject go, string path, int depth, StringBuilder sb)
+    static void Show(GameObject go, int depth, StringBuilder sb)
     {
         if (!go.activeSelf || Hidden(go)) return;
         var line = new StringBuilder(new string(' ', depth * 2) + go.name);
@@ -146,10 +146,7 @@ public static class Host
         var anim = go.GetComponent<Animator>();
         if (anim != null && anim.runtimeAnimatorController != null) line.Append(" {" + anim.currentState + "}");
         sb.AppendLine(line.ToString());
-        foreach (Transform child in go.transform)
-        {
-            Show(child.gameObject, path, depth + 1, sb);
-        }
+        foreach (Transform child in go.transform) Show(child.gameObject, depth + 1, sb);
     }
 
     /// <summary>Runs one command line; false once the input or the player has ended.</summary>

@@ -2,6 +2,7 @@
 // set and every button, toggle and text event is wired to its handler. Art is blank placeholders.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -377,7 +378,6 @@ public static class Scenes
         Links(main, "StoreText", "Gestiona tu suscripción en <link=\"ios\">iTunes</link>.", login._IOSMANUAL);
         login.termsButton = Button(main, "TermsButton", null, "Condiciones").gameObject;
 
-        var sections = new Animator[3];
         var loginSection = Make("LoginSection", content);
         login.loginIF = Field(loginSection, "UserField");
         login.passwordIF = Field(loginSection, "PasswordField");
@@ -388,13 +388,12 @@ public static class Scenes
         var forgot = Make("ForgotSection", content);
         login.rememberIF = Field(forgot, "PhoneField");
         login.rememberPwBut = Button(forgot, "SendButton", login._FORGOTPW, "Enviar");
-        var i = 0;
-        foreach (var s in new[] { loginSection, info, forgot })
+        login.sections = new[] { loginSection, info, forgot }.Select(s =>
         {
-            sections[i] = Add<Animator>(s);
-            sections[i++].runtimeAnimatorController = new RuntimeAnimatorController { defaultState = "Hide" }.When("show", true, "Show").When("show", false, "Hide");
-        }
-        login.sections = sections;
+            var anim = Add<Animator>(s);
+            anim.runtimeAnimatorController = SectionController();
+            return anim;
+        }).ToArray();
     }
 
     static void Links(GameObject parent, string name, string text, UnityEngine.Events.UnityAction<string> handler)

@@ -17,11 +17,10 @@ namespace BestHTTP.Authentication
 
     public class Credentials
     {
-        public AuthenticationTypes Type { get; private set; }
         public string UserName { get; private set; }
         public string Password { get; private set; }
         public Credentials(string userName, string password) : this(AuthenticationTypes.Unknown, userName, password) { }
-        public Credentials(AuthenticationTypes type, string userName, string password) { Type = type; UserName = userName; Password = password; }
+        public Credentials(AuthenticationTypes type, string userName, string password) { UserName = userName; Password = password; }
     }
 }
 
@@ -34,10 +33,8 @@ namespace BestHTTP
     public class HTTPResponse
     {
         public int StatusCode { get; internal set; }
-        public string Message { get; internal set; }
         public byte[] Data { get; internal set; }
         public string DataAsText { get { return Data == null ? null : Encoding.UTF8.GetString(Data); } }
-        public bool IsSuccess { get { return StatusCode >= 200 && StatusCode < 300; } }
     }
 
     public class HTTPRequest
@@ -74,7 +71,7 @@ namespace BestHTTP
             Task.Run(async () =>
             {
                 using (var res = await client.SendAsync(message, cts.Token))
-                    return new HTTPResponse { StatusCode = (int)res.StatusCode, Message = res.ReasonPhrase, Data = await res.Content.ReadAsByteArrayAsync(cts.Token) };
+                    return new HTTPResponse { StatusCode = (int)res.StatusCode, Data = await res.Content.ReadAsByteArrayAsync(cts.Token) };
             }).ContinueWith(t => StandInPlayer.Post(() =>
             {
                 if (t.IsCompletedSuccessfully) { Response = t.Result; State = HTTPRequestStates.Finished; }

@@ -89,7 +89,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public string storeSpecificId { get; internal set; }
         public ProductType type { get; internal set; }
     }
 
@@ -164,8 +163,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type) { return AddProduct(id, type, null); }
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            string specific = storeIDs == null ? id : storeIDs.Where(p => p.Key == "GooglePlay").Select(p => p.Value).FirstOrDefault() ?? id;
-            products.Add(new ProductDefinition { id = id, storeSpecificId = specific, type = type });
+            products.Add(new ProductDefinition { id = id, type = type });
             return this;
         }
     }

@@ -11,16 +11,14 @@ namespace TMPro
 {
     public struct TMP_LinkInfo
     {
-        internal string id, linkText;
+        internal string id;
         public int linkTextfirstCharacterIndex, linkTextLength;
         public string GetLinkID() { return id; }
-        public string GetLinkText() { return linkText; }
     }
 
     public class TMP_TextInfo
     {
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
-        public int linkCount { get { return linkInfo.Length; } }
         public int characterCount;
     }
 
@@ -51,7 +49,6 @@ namespace TMPro
                 {
                     var l = open.Value;
                     l.linkTextLength = plain.Length - l.linkTextfirstCharacterIndex;
-                    l.linkText = plain.ToString(l.linkTextfirstCharacterIndex, l.linkTextLength);
                     links.Add(l);
                     open = null;
                 }

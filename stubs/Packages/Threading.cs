@@ -1,9 +1,8 @@
-// Stand-in for the UnityThreading package (UnityThreadHelper, tasks run on worker threads, a
-// channel between threads) and for CielaSpike's Thread Ninja Task (a coroutine whose parts after
+// Stand-in for the UnityThreading package (UnityThreadHelper, tasks run on worker threads, the
+// Channel type that the app derives from) and for CielaSpike's Thread Ninja Task (a coroutine whose parts after
 // Ninja.JumpBack run on a worker thread until Ninja.JumpToUnity). Not those packages' code.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 
 public static class UnityThreadHelper
 {
@@ -22,7 +21,6 @@ namespace UnityThreading
         public Task(Action action) { this.action = action; }
         public static Task Create(Action action) { return new Task(action); }
         internal virtual Task Start() { inner = System.Threading.Tasks.Task.Run(action); return this; }
-        public bool HasEnded { get { return inner != null && inner.IsCompleted; } }
         public void Wait() { if (inner == null) Start(); inner.Wait(); }
     }
 
@@ -40,12 +38,7 @@ namespace UnityThreading
         public Task<T> Dispatch<T>(Func<T> function) { return (Task<T>)new Task<T>(function).Start(); }
     }
 
-    public class Channel<T>
-    {
-        private readonly BlockingCollection<T> items = new BlockingCollection<T>();
-        public void Send(T item) { items.Add(item); }
-        public T Receive() { return items.Take(); }
-    }
+    public class Channel<T> { }
 }
 
 namespace CielaSpike

@@ -28,7 +28,6 @@ namespace UnityEngine
 
     public class StateMachineBehaviour
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -66,8 +65,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { Set(StringToHash(name), value); }
         public void SetInteger(int id, int value) { Set(id, value); }
         public void SetTrigger(string name) { int id = StringToHash(name); parameters[id] = true; changed.Add(id); }
-        public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
-        public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
 
         private void Set(int id, object value)
         {
@@ -91,10 +88,7 @@ namespace UnityEngine
             state = target;
             if (runtimeAnimatorController != null)
                 foreach (var b in runtimeAnimatorController.behaviours)
-                {
                     b.OnStateExit(this, new AnimatorStateInfo { name = left }, 0);
-                    b.OnStateEnter(this, new AnimatorStateInfo { name = target }, 0);
-                }
         }
     }
 }

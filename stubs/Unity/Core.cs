@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
@@ -108,7 +107,7 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int SystemSetting = -2; }
 
     public static class Screen
     {
@@ -162,7 +161,8 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is long l ? (int)l : Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
+        // A value read back from the file is a long, one set since then an int.
+        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
@@ -238,7 +238,7 @@ namespace UnityEngine
         {
             get
             {
-                var all = StandInPlayer.roots.ToList().SelectMany(r => r.Tree()).Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).ToList();
+                var all = StandInPlayer.LiveObjects().SelectMany(g => g.GetComponents<Camera>()).ToList();
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
@@ -257,7 +257,6 @@ namespace UnityEngine
     }
 
     public class Material : Object { }
-    public class TextAsset : Object { public string text; }
 
     public class Texture2D : Object
     {

@@ -51,7 +51,7 @@ namespace UnityEngine.Video
         public event EventHandler prepareCompleted, loopPointReached;
         public event ErrorEventHandler errorReceived;
         public string url;
-        public bool playOnAwake = true, isLooping;
+        public bool playOnAwake = true;
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
         public float frameRate { get { return 30; } }
@@ -85,7 +85,7 @@ namespace UnityEngine.Video
             time += Time.deltaTime > 0 ? Time.deltaTime : 1f / 30;
             if ((ulong)frame >= frameCount)
             {
-                if (isLooping) time = 0; else { isPlaying = false; }
+                isPlaying = false;
                 if (loopPointReached != null) loopPointReached(this);
             }
         }
@@ -109,7 +109,6 @@ namespace UnityEngine.Networking
         public string url;
         public string error { get; internal set; }
         public bool isNetworkError { get; internal set; }
-        public bool isDone { get; internal set; }
         internal byte[] data;
 
         public AsyncOperation Send()
@@ -120,11 +119,10 @@ namespace UnityEngine.Networking
                 data = bytes;
                 error = err;
                 isNetworkError = bytes == null;
-                isDone = op.isDone = true;
+                op.isDone = true;
             });
             return op;
         }
-        public AsyncOperation SendWebRequest() { return Send(); }
     }
 
     public static class UnityWebRequestTexture

@@ -43,11 +43,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var root in StandInPlayer.roots.ToList())
-                foreach (var go in root.Tree())
-                    if (go.activeInHierarchy)
-                        foreach (var c in go.components)
-                            if (c is T t && c != null) return t;
+            foreach (var go in StandInPlayer.LiveObjects())
+                foreach (var c in go.components)
+                    if (c is T t && c != null) return t;
             return null;
         }
 
@@ -159,7 +157,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return Tree().SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
         /// <summary>This object and every object below it, depth first in sibling order.</summary>
         internal IEnumerable<GameObject> Tree()
@@ -218,11 +215,8 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -243,10 +237,10 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, enabledCalled;
+        internal bool awoken, startCalled, enabledCalled;
         internal List<Coroutine> coroutines = new List<Coroutine>();
 
-        internal void ResetLife() { awoken = started = enabledCalled = false; coroutines = new List<Coroutine>(); }
+        internal void ResetLife() { awoken = startCalled = enabledCalled = false; coroutines = new List<Coroutine>(); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -265,7 +259,7 @@ namespace UnityEngine
         internal Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 position, localPosition, localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity, localRotation = Quaternion.identity;
+        public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get { return _parent; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
@@ -286,7 +280,6 @@ namespace UnityEngine
             if (!was && gameObject.activeInHierarchy) StandInPlayer.Activate(gameObject);
             else if (was && !gameObject.activeInHierarchy) StandInPlayer.Deactivate(gameObject);
         }
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get { return "Scene" + buildIndex; } }
-        public bool IsValid() { return buildIndex >= 0; }
     }
 
     public static class SceneManager

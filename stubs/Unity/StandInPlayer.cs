@@ -73,22 +73,21 @@ namespace UnityEngine
             while (mainThread.TryDequeue(out Action a)) Safe(a);
             var all = Behaviours();
             foreach (var mb in all)
-                if (!mb.started && mb.awoken && mb.isActiveAndEnabled && mb != null)
+                if (!mb.startCalled && mb.awoken && mb.isActiveAndEnabled && mb != null)
                 {
-                    mb.started = true;
+                    mb.startCalled = true;
                     object r = Send(mb, "Start");
                     if (r is IEnumerator e) mb.StartCoroutine(e);
                 }
             foreach (var mb in all)
-                if (mb.started && mb.isActiveAndEnabled && mb != null) Send(mb, "Update");
+                if (mb.startCalled && mb.isActiveAndEnabled && mb != null) Send(mb, "Update");
             foreach (var mb in all)
                 foreach (var co in mb.coroutines.ToList())
                     if (mb.gameObject.activeInHierarchy && mb != null) co.Step();
-            foreach (var anim in roots.ToList().SelectMany(r => r.Tree()).Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
+            foreach (var anim in LiveObjects().SelectMany(g => g.GetComponents<Animator>()).ToList())
                 Safe(anim.Evaluate);
             DestroyPending();
             SceneManagement.SceneManager.LoadPending();
-            Time.frameCount++;
             Time.time += dt;
             Time.deltaTime = dt;
             Input.EndFrame();
@@ -97,6 +96,12 @@ namespace UnityEngine
         internal static List<MonoBehaviour> Behaviours()
         {
             return roots.ToList().SelectMany(r => r.Tree()).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        }
+
+        /// <summary>Every object of the loaded scenes that is active in the hierarchy.</summary>
+        internal static List<GameObject> LiveObjects()
+        {
+            return roots.ToList().SelectMany(r => r.Tree()).Where(g => g.activeInHierarchy).ToList();
         }
 
         internal static void DestroyPending()
@@ -216,8 +221,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -269,6 +272,5 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime;
-        public static int frameCount;
     }
 }

@@ -129,7 +129,7 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    public class Graphic : UIBehaviour { public Color color = new Color(1, 1, 1, 1); }
+    public class Graphic : UIBehaviour { }
     public class MaskableGraphic : Graphic { }
     public class Image : MaskableGraphic { public Sprite sprite; }
     public class Text : MaskableGraphic { public string text = string.Empty; }
@@ -209,7 +209,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable { public float value, minValue, maxValue = 1; }
+    public class Slider : Selectable { public float value; }
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
