@@ -77,16 +77,18 @@ public class BrowseTests
         using (new Device())
         {
             Host.Start();
-            var first = Host.Find(Steps.Gallery + "/Card0/Image").GetComponent<Image>().sprite;
+            var card = Host.Find(Steps.Gallery + "/Card0/Image").GetComponent<Image>();
+            Assert.True(StandInPlayer.RunUntil(() => card.sprite != null, 9f));
+            var first = card.sprite;
             Host.Tap(Tabs + "[2]");
             Assert.True(first != null);
-            Assert.EndsWith("/503.png", Host.Find(Steps.Gallery + "/Card0/Image").GetComponent<Image>().sprite.name);
+            Assert.True(StandInPlayer.RunUntil(() => card.sprite != null && card.sprite != first, 9f));
+            Assert.EndsWith("/503.png", card.sprite.name);
 
-            var second = Host.Find(Steps.Gallery + "/Card0/Image").GetComponent<Image>().sprite;
+            var second = card.sprite;
             ImageManager.Instance.iconLoader.maxSpriteCount = 3;
             Host.Tap(Tabs + "[1]");
-            StandInPlayer.Run(0.3f);
-            Assert.True(second == null);
+            Assert.True(StandInPlayer.RunUntil(() => second == null, 9f));
             Assert.True(first != null);
         }
     }
