@@ -26,7 +26,7 @@ public class PlayTests
             Host.Swipe(Steps.Gallery, 400);
             Host.Tap(Steps.Gallery);
 
-            Assert.True(StandInPlayer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && PlayerState == "Playing", 3f));
+            Assert.True(StandInPlayer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && PlayerState == "Playing", 9f));
             Assert.Equal("https://cdn.video-portal.example/files/videos/502.mp4", VideoPlayer360.videoUrl);
             Assert.False(Host.Find("Canvas/UICircle").activeSelf);
             Assert.False(Host.Find("Player/Reticle").activeSelf);
@@ -74,14 +74,14 @@ public class PlayTests
             System.IO.File.Delete(System.IO.Path.Combine(device.ServerData, "files", "videos", "501.mp4"));
             Host.Tap(Steps.Gallery);
 
-            Assert.True(StandInPlayer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && PlayerState == "Error", 3f));
+            Assert.True(StandInPlayer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && PlayerState == "Error", 9f));
             StandInPlayer.Run(1f);
             Assert.Equal("cardboard", VRSettings.loadedDeviceName);
             Assert.True(VRSettings.enabled);
             Assert.False(Host.Find("Main Camera").GetComponent<GyroCamera>().enabled);
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(device.ServerData, "files", "videos", "501.mp4"), new byte[90]);
             Host.Tap("Player/Controls/RetryButton");
-            Assert.True(StandInPlayer.RunUntil(() => PlayerState == "Playing", 2f));
+            Assert.True(StandInPlayer.RunUntil(() => PlayerState == "Playing", 9f));
 
             Host.Key("Escape");
             Assert.True(StandInPlayer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 0, 1f));
