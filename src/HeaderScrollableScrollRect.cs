@@ -52,7 +52,8 @@ public class HeaderScrollableScrollRect : CustomScrollRect {
 	public override void OnEndDrag (PointerEventData eventData)
 	{
 		if (o == null) {
-			if (headerScrollHandler.MinSize (eventData.delta.y)) {
+			// A base drag that was started is always ended, even if the header has grown again.
+			if (inited || headerScrollHandler.MinSize (eventData.delta.y)) {
 				// Cleared so that the next drag starts the base ScrollRect again.
 				inited = false;
 				base.OnEndDrag (eventData);

@@ -21,9 +21,11 @@ public class ImageURL : MonoBehaviour
     /// </summary>
     public virtual void SetImage(string s, bool isIcon)
     {
-        loader = !isIcon ? ImageManager.Instance.imageLoader : ImageManager.Instance.iconLoader;
-
-        loader.UnloadSprite(filePath);
+        // The previous path is released on the loader that loaded it.
+        if (loader != null)
+        {
+            loader.UnloadSprite(filePath);
+        }
 
         // Drops a pending subscription so a late load of the old path cannot set this image.
         if (waiting)
@@ -32,12 +34,13 @@ public class ImageURL : MonoBehaviour
             waiting = false;
         }
 
+        loader = !isIcon ? ImageManager.Instance.imageLoader : ImageManager.Instance.iconLoader;
         myImage.sprite = null;
+        filePath = s;
 
         // A null or empty path leaves the image blank with no subscription.
         if (!string.IsNullOrEmpty(s))
         {
-            filePath = s;
             loader.OnSpriteLoaded += CheckLoadedSprite;
             waiting = true;
             loader.LoadSprite(filePath);
@@ -62,6 +65,12 @@ public class ImageURL : MonoBehaviour
         {
             loader.OnSpriteLoaded -= CheckLoadedSprite;
             waiting = false;
+        }
+
+        // Releases the reference this image holds, so the sprite can be evicted.
+        if (loader != null)
+        {
+            loader.UnloadSprite(filePath);
         }
     }
 }

@@ -90,7 +90,7 @@ public class PhotoViewManager : MonoBehaviour, IDragHandler, IEndDragHandler, IP
 			if (eventData.position.x >= eventData.pressPosition.x) 
 			{
 				animators [pageIndex].SetTrigger ("PhotoForward");
-				if (_delegate != null)
+				if (_delegate != null && _delegate.GetDataLength () > 0)
 				{
 					// The card just behind the front is recycled to the back of the ring and
 					// loaded with video dataIndex+5 (mod count), which assumes a ring of six
@@ -108,7 +108,7 @@ public class PhotoViewManager : MonoBehaviour, IDragHandler, IEndDragHandler, IP
 				animators [pageIndex].GetComponent<CanvasGroup> ().interactable = true;
 				animators [pageIndex].GetComponent<CanvasGroup> ().blocksRaycasts = true;
                 PageSelected();
-                if (_delegate != null)
+                if (_delegate != null && _delegate.GetDataLength () > 0)
 				{
 					dataIndex = ++dataIndex % _delegate.GetDataLength ();
 				}

@@ -28,8 +28,10 @@ public class RubricSelector : MonoBehaviour
         {
             AddRubric(r);
         });
-        MainMenuManager.Instance.GetComponent<ScrollerController>().idActual = rubricButtons[1].rubricId;
-        rubricButtons[1].GetComponent<Toggle>().isOn = true;
+        // The first stored rubric is selected, or "Nuevo" when there is none.
+        RubricButton first = rubricButtons[Math.Min(1, rubricButtons.Count - 1)];
+        MainMenuManager.Instance.GetComponent<ScrollerController>().idActual = first.rubricId;
+        first.GetComponent<Toggle>().isOn = true;
         refreshing = false;
     }
 

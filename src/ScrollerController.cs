@@ -166,6 +166,12 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate, IPho
 
     public void RefreshItems()
     {
+        // The list on screen asks for its cells again, so it shows the videos of the rubric now
+        // chosen; a hidden list reloads when it is shown.
+        if (scroller.gameObject.activeInHierarchy)
+        {
+            scroller.ReloadData();
+        }
         if (photoScroller != null)
         {
             // Always puts the gallery back at the first video; ChangeRubrik restores the position

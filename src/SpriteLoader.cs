@@ -43,8 +43,8 @@ public class SpriteLoader : MonoBehaviour
             }
             else
             {
-                // A load is already in flight; only the count rises, and the caller is told
-                // through OnSpriteLoaded when it finishes.
+                // The count rises, and a download starts unless one is already in flight; the
+                // caller is told through OnSpriteLoaded when it finishes.
                 if (usedSprites.ContainsKey(filePath))
                 {
                     usedSprites[filePath] += 1;
@@ -52,6 +52,10 @@ public class SpriteLoader : MonoBehaviour
                 else
                 {
                     usedSprites.Add(filePath, 1);
+                }
+
+                if (!pendingRequests.ContainsKey(filePath))
+                {
                     IEnumerator loadSpriteFromDiskCoroutine = LoadSpriteFromDisk(filePath);
                     pendingRequests.Add(filePath, loadSpriteFromDiskCoroutine);
                     StartCoroutine(loadSpriteFromDiskCoroutine);
@@ -108,7 +112,7 @@ public class SpriteLoader : MonoBehaviour
 
         yield return www.Send();
 
-        if (!www.isNetworkError)
+        if (!www.isNetworkError && !www.isHttpError)
         {
             Texture2D tex = DownloadHandlerTexture.GetContent(www);
             // Compresses the texture in memory at normal quality to save space.
@@ -122,7 +126,7 @@ public class SpriteLoader : MonoBehaviour
             Debug.Log(www.error);
         }
 
-        // Removed on both success and network error, so a failed path can be requested again.
+        // Removed on both success and error, so a failed path can be requested again.
         pendingRequests.Remove(filePath);
     }
 }

@@ -128,8 +128,8 @@ public class SubActivity : Section {
 	protected void OnSectionPopCompleted(Section s){
 		OnPopCompleted -= OnSectionPopCompleted;
 		// The stack is reset only if the parent did not show this subactivity again while the hide
-		// animation was running.
-		if (parentSection.CurrentSection != this)
+		// animation was running. A subactivity with no parent is always reset.
+		if (parentSection == null || parentSection.CurrentSection != this)
 			Reset ();
 	}
 }

@@ -49,6 +49,13 @@ public class BrowseTests
             Host.Tap(Steps.Menu + "/Gallery/ViewButton");
             Assert.Equal(1, Gallery.photoScroller.dataIndex);
             Assert.EndsWith("/502.png", FrontCard);
+
+            // Another tab while the list is shown: the list shows that tab's videos.
+            Host.Tap(Steps.Menu + "/Gallery/ViewButton");
+            Host.Tap(Tabs + "[2]");
+            var cells = Host.Find(Steps.Menu + "/Gallery/List/Container").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponentInChildren<Image>());
+            Assert.True(StandInPlayer.RunUntil(() => cells.All(i => i.sprite != null), 9f));
+            Assert.Equal(new[] { "503", "504" }, cells.Select(i => i.sprite.name.Split('/').Last().Replace(".png", "")));
         }
     }
 
@@ -90,6 +97,49 @@ public class BrowseTests
             Host.Tap(Tabs + "[1]");
             Assert.True(StandInPlayer.RunUntil(() => second == null, 9f));
             Assert.True(first != null);
+        }
+    }
+
+    [Fact]
+    public void AnImageReleasesItsSpriteOnceWhenItChangesAndWhenItIsDestroyed()
+    {
+        using (new Device())
+        {
+            Host.Start();
+            // Cards 0 and 3 both show the first video.
+            var shared = Host.Find(Steps.Gallery + "/Card3/Image").GetComponent<Image>();
+            Assert.True(StandInPlayer.RunUntil(() => shared.sprite != null, 9f));
+            var sprite = shared.sprite;
+            ImageManager.Instance.iconLoader.maxSpriteCount = 1;
+
+            var image = Host.Find(Steps.Gallery + "/Card0/Image").GetComponent<ImageURL>();
+            image.SetImage("", true);
+            image.SetImage(Video.Get(503).ImageUrl, true);
+            StandInPlayer.Run(0.1f);
+            Assert.True(sprite != null);
+
+            Object.Destroy(Host.Find(Steps.Gallery + "/Card3"));
+            StandInPlayer.Run(0.1f);
+            Assert.True(sprite == null);
+        }
+    }
+
+    [Fact]
+    public void AThumbnailThatFailedToLoadIsFetchedWhenAskedForAgain()
+    {
+        using (var device = new Device())
+        {
+            Host.Start();
+            device.StopServer();
+            Host.Tap(Tabs + "[2]");
+            Assert.True(StandInPlayer.RunUntil(() => !ImageManager.Instance.iconLoader.HasPendingRequests, 9f));
+            device.StartServer();
+
+            // The Nuevo tab shows 504 on the same cards as Pop Rock did.
+            Host.Tap(Tabs + "[0]");
+            var card = Host.Find(Steps.Gallery + "/Card1/Image").GetComponent<Image>();
+            Assert.True(StandInPlayer.RunUntil(() => card.sprite != null, 9f));
+            Assert.EndsWith("/504.png", card.sprite.name);
         }
     }
 

@@ -95,6 +95,23 @@ public class NavigateTests
             Host.Swipe(section + "/Header", 0, 400);
             Assert.Equal(1f, photo.normalizedTime);
             Assert.True(list.verticalNormalizedPosition < 1f);
+
+            // A drag on the list back past its top ends the list's own drag.
+            Host.Swipe(section + "/List", 0, -800);
+            Assert.Equal(1f, list.verticalNormalizedPosition);
+            Assert.False(list.inited);
+        }
+    }
+
+    [Fact]
+    public void TheRootActivityHiddenResetsItsStack()
+    {
+        using (new Device())
+        {
+            Host.Start();
+            Activity.Pop();
+            StandInPlayer.Run(0.5f);
+            Assert.Empty(Activity.sectionStack);
         }
     }
 }

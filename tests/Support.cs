@@ -17,14 +17,19 @@ public sealed class Device : IDisposable
     public readonly string Data = Temp();
     public readonly string ServerData = Temp();
     private HttpListener server;
+    private readonly int port = FreePort();
 
     public Device(bool withServer = true)
     {
         Environment.SetEnvironmentVariable("STANDIN_DATA", Data);
         Copy(Path.Combine(AppContext.BaseDirectory, "ServerData"), ServerData);
-        int port = FreePort();
         Environment.SetEnvironmentVariable("STANDIN_SERVER", "http://127.0.0.1:" + port);
-        if (withServer) server = StandInServer.Start(ServerData, port);
+        if (withServer) StartServer();
+    }
+
+    public void StartServer()
+    {
+        server = StandInServer.Start(ServerData, port);
     }
 
     public void StopServer()
@@ -61,7 +66,6 @@ public sealed class Device : IDisposable
     public void HangServer()
     {
         StopServer();
-        var port = new Uri(Environment.GetEnvironmentVariable("STANDIN_SERVER")).Port;
         hanging = new TcpListener(IPAddress.Loopback, port);
         hanging.Start();
     }

@@ -42,6 +42,24 @@ public class SyncTests
     }
 
     [Fact]
+    public void AnEmptyCatalogueSelectsTheNuevoTab()
+    {
+        using (var device = new Device())
+        {
+            const string empty = "{\"code\":200,\"error\":0,\"data\":{\"data\":[]}}";
+            File.WriteAllText(Path.Combine(device.ServerData, "content", "rubrics.json"), empty);
+            File.WriteAllText(Path.Combine(device.ServerData, "content", "videos.json"), empty);
+
+            Host.Start();
+
+            var tabs = MainMenuManager.Instance.rSelector.rubricButtons;
+            Assert.Equal(new[] { "Nuevo" }, tabs.Select(t => t.text.text));
+            Assert.True(tabs[0].GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.Equal(1337, Gallery.idActual);
+        }
+    }
+
+    [Fact]
     public void AFailedSyncKeepsTheDataAndTheCover()
     {
         using (var device = new Device())

@@ -109,6 +109,8 @@ namespace UnityEngine.Networking
         public string url;
         public string error { get; internal set; }
         public bool isNetworkError { get; internal set; }
+        /// <summary>The server answered with an error status (StandInNet's error text "HTTP/...").</summary>
+        public bool isHttpError { get; internal set; }
         internal byte[] data;
 
         public AsyncOperation Send()
@@ -118,7 +120,8 @@ namespace UnityEngine.Networking
             {
                 data = bytes;
                 error = err;
-                isNetworkError = bytes == null;
+                isHttpError = err != null && err.StartsWith("HTTP/");
+                isNetworkError = bytes == null && !isHttpError;
                 op.isDone = true;
             });
             return op;
