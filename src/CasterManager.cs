@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class CasterManager : MonoBehaviour
 {
-    public CasterManager()
-    {
-    }
-
     /// <summary>
     /// Opens the Android cast settings screen through the Unity activity, and only works on an
     /// Android device.

@@ -6,10 +6,6 @@ public class ChoosePanel : MonoBehaviour
     public GameObject toggle1;
     public GameObject toggle2;
 
-    public ChoosePanel()
-    {
-    }
-
     public void Awake()
     {
         // The panel is shown only on first access.
