@@ -8,20 +8,20 @@ public class Activity : SubActivity
 		this.mainView = base.transform.GetChild(0).gameObject;
 	}
 
-	public override void PushSection(Section a)
+	public override void PushSection(Section section)
 	{
 		// With an empty stack nothing is pushed.
 		if (this.sectionStack.Count > 0)
 		{
 			// Pushing the section already on top returns it to its root instead of stacking a
 			// duplicate.
-			if (a == this.sectionStack.Peek())
+			if (section == this.sectionStack.Peek())
 			{
-				((SubActivity)a).PopAllSubSections();
+				((SubActivity)section).PopAllSubSections();
 			}
 			else
 			{
-				base.PushSection(a);
+				base.PushSection(section);
 			}
 		}
 	}

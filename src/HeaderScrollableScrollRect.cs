@@ -16,7 +16,7 @@ public class HeaderScrollableScrollRect : CustomScrollRect {
 		if(horizontal && vertical ||
 			( horizontal && !vertical && Mathf.Abs(eventData.delta.x) >= Mathf.Abs(eventData.delta.y) ) || 
 			( !horizontal && vertical && Mathf.Abs(eventData.delta.x) < Mathf.Abs(eventData.delta.y) ) ){
-			o = null;
+			dragTarget = null;
 			// The list scrolls only after the header has fully collapsed. Until then the drag goes
 			// to the header.
 			if(headerScrollHandler.MinSize(eventData.delta.y)){
@@ -28,13 +28,13 @@ public class HeaderScrollableScrollRect : CustomScrollRect {
 				ExecuteEvents.ExecuteHierarchy(headerScrollHandler.gameObject, eventData, ExecuteEvents.beginDragHandler);
 			}
 		}else{
-			o = transform.parent.gameObject;
-			ExecuteEvents.ExecuteHierarchy(o, eventData, ExecuteEvents.beginDragHandler);
+			dragTarget = transform.parent.gameObject;
+			ExecuteEvents.ExecuteHierarchy(dragTarget, eventData, ExecuteEvents.beginDragHandler);
 		}
 	}
 	public override void OnDrag (PointerEventData eventData)
 	{
-		if (o == null) {
+		if (dragTarget == null) {
 			if (headerScrollHandler.MinSize (eventData.delta.y)) {
 				// The header may finish collapsing part way through a drag. In that case the base
 				// drag has to be started before it can receive move events.
@@ -46,12 +46,12 @@ public class HeaderScrollableScrollRect : CustomScrollRect {
 				ExecuteEvents.ExecuteHierarchy(headerScrollHandler.gameObject, eventData, ExecuteEvents.dragHandler);
 			}
 		} else {
-			ExecuteEvents.ExecuteHierarchy(o, eventData, ExecuteEvents.dragHandler);
+			ExecuteEvents.ExecuteHierarchy(dragTarget, eventData, ExecuteEvents.dragHandler);
 		}
 	}
 	public override void OnEndDrag (PointerEventData eventData)
 	{
-		if (o == null) {
+		if (dragTarget == null) {
 			// A base drag that was started is always ended, even if the header has grown again.
 			if (inited || headerScrollHandler.MinSize (eventData.delta.y)) {
 				// Cleared so that the next drag starts the base ScrollRect again.
@@ -61,7 +61,7 @@ public class HeaderScrollableScrollRect : CustomScrollRect {
 				ExecuteEvents.ExecuteHierarchy(headerScrollHandler.gameObject, eventData, ExecuteEvents.endDragHandler);
 			}
 		} else {
-			ExecuteEvents.ExecuteHierarchy(o, eventData, ExecuteEvents.endDragHandler);
+			ExecuteEvents.ExecuteHierarchy(dragTarget, eventData, ExecuteEvents.endDragHandler);
 		}
 	}
 }

@@ -47,11 +47,11 @@ public class ImageURL : MonoBehaviour
         }
     }
 
-    private void CheckLoadedSprite(string loadedImage, Sprite s)
+    private void CheckLoadedSprite(string loadedPath, Sprite s)
     {
         // The loader event fires for every path, so only the path this image last asked for is
         // accepted.
-        if (loadedImage.Equals(filePath))
+        if (loadedPath.Equals(filePath))
         {
             loader.OnSpriteLoaded -= CheckLoadedSprite;
             waiting = false;

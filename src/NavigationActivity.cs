@@ -50,9 +50,9 @@ public class NavigationActivity : Activity, IBeginDragHandler, IDragHandler, IEn
 		}
 	}
 
-	public override void PushSection (Section a)
+	public override void PushSection (Section section)
 	{
-		base.PushSection (a);
+		base.PushSection (section);
 		// With more than one section on the stack, the bar button shows its back sprite (index 1).
 		// Otherwise it shows the menu sprite (index 0). Each push and pop method repeats this
 		// check.

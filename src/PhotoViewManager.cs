@@ -95,8 +95,8 @@ public class PhotoViewManager : MonoBehaviour, IDragHandler, IEndDragHandler, IP
 					// The card just behind the front is recycled to the back of the ring and
 					// loaded with video dataIndex+5 (mod count), which assumes a ring of six
 					// cards.
-					int limit = (dataIndex + 5) % _delegate.GetDataLength ();
-					_delegate.SetCellViewData (animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].gameObject, limit);
+					int videoIndex = (dataIndex + 5) % _delegate.GetDataLength ();
+					_delegate.SetCellViewData (animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].gameObject, videoIndex);
 				}
 				animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].GetComponent<RectTransform>().SetAsFirstSibling ();
 				animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].Play ("PhotoLastItem_" + rotationsName[pageRotationIndex]);
@@ -206,12 +206,12 @@ public class PhotoViewManager : MonoBehaviour, IDragHandler, IEndDragHandler, IP
 			{
 				// Loads the previous video into the card behind the front, wrapping -1 to the last
 				// index, so the card shows the right content while it is dragged forward.
-				int limit = dataIndex - 1;
-				if (limit < 0)
+				int videoIndex = dataIndex - 1;
+				if (videoIndex < 0)
 				{
-					limit = _delegate.GetDataLength () + limit;
+					videoIndex = _delegate.GetDataLength () + videoIndex;
 				}
-				_delegate.SetCellViewData (animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].gameObject, limit);
+				_delegate.SetCellViewData (animators [pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].gameObject, videoIndex);
 			}
 			animTime = (eventData.pressPosition.x - position) / (eventData.pressPosition.x - posLeft);
 			animators[pageIndex - 1 >= 0 ? pageIndex - 1 : animators.Length - 1].Play ("PhotoBackward1", 0, animTime);

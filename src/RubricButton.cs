@@ -20,11 +20,11 @@ public class RubricButton : MonoBehaviour
             }
         }
     }
-    public void SetData(Rubric r, bool draw)
+    public void SetData(Rubric r, bool isDrawer)
     {
         text.text = r.Label;
         rubricId = r.Id;
         
-        soyDrawer = draw;
+        soyDrawer = isDrawer;
     }
 }

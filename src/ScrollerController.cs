@@ -135,9 +135,9 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate, IPho
     {
         // Reselecting the current rubric reloads its data but keeps the scroll or gallery
         // position. Choosing another rubric plays a click and starts at the top.
-        bool time = rubrica == idActual;
+        bool sameRubric = rubrica == idActual;
 
-        if (time)
+        if (sameRubric)
         {
             SavePos();
         }
@@ -147,7 +147,7 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate, IPho
         }
         scroller.started = false;
         idActual = rubrica;
-        if (!time)
+        if (!sameRubric)
         {
             if (drawer)
             {
@@ -158,7 +158,7 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate, IPho
 		_data = Video.GetAllFromRubricOrdered (idActual);
 		RefreshItems ();
 
-        if (time)
+        if (sameRubric)
         {
             LoadPos();
         }

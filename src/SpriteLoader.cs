@@ -98,11 +98,11 @@ public class SpriteLoader : MonoBehaviour
         // Only sprites that no caller still counts are destroyed, texture first, then the sprite.
         List<string> notUsedSprites = cachedSprites.Keys.Except(usedSprites.Keys).ToList();
 
-        foreach (var sprite in notUsedSprites)
+        foreach (var filePath in notUsedSprites)
         {
-            Destroy(cachedSprites[sprite].texture);
-            Destroy(cachedSprites[sprite]);
-            cachedSprites.Remove(sprite);
+            Destroy(cachedSprites[filePath].texture);
+            Destroy(cachedSprites[filePath]);
+            cachedSprites.Remove(filePath);
         }
     }
 

@@ -50,13 +50,13 @@ public class SubActivity : Section {
 		sectionList [defaultSectionIndex].InstantShow (true);
 	}
 	//empuja una seccion a la pila, apunta a ella, la activa y se registra para el metodo OnSectionPushCompleted.
-	public virtual void PushSection(Section a){
-		a.OnPushCompleted += OnSectionPushCompleted;
-		sectionStack.Push (a);
+	public virtual void PushSection(Section section){
+		section.OnPushCompleted += OnSectionPushCompleted;
+		sectionStack.Push (section);
 		// Moved to last sibling so it draws above the section it covers. It stays below until its
 		// own animation runs.
-		a.transform.SetAsLastSibling ();
-		a.Push ();
+		section.transform.SetAsLastSibling ();
+		section.Push ();
 	}
 	//para ir hacia atras: desactiva la seccion de arriba, la quita de la pila y muestra la anterior
 	public virtual void PopTopSection(){
