@@ -16,7 +16,7 @@ public static class API
     /// <summary>
     /// The "Nuevo" tab that RubricSelector adds; it lists the videos of the NEW_ rubric.
     /// </summary>
-    private const int NEWSRUBRICID = 1337;
+    public const int NEWSRUBRICID = 1337;
 
     /// <summary>
     /// True once the reply is stored; false on a connection error or a bad reply, with the

@@ -39,7 +39,7 @@ public class Activity : SubActivity
 				}
 				((SubActivity)this.sectionList[subactivity]).Reset();
 				((SubActivity)this.sectionList[subactivity]).sectionStack.Push(((SubActivity)this.sectionList[subactivity]).sectionList[section]);
-				((SubActivity)this.sectionList[subactivity]).Push();
+				this.sectionList[subactivity].Push();
 			}
 			else
 			{

@@ -57,8 +57,8 @@ public class MainMenuManager : SubActivity
             PlayerData.LastVideoID = GetComponent<ScrollerController>().photoScroller.dataIndex;
 
             UIManager.Instance.blackScreen.SetActive(true);
-            UnityEngine.Screen.orientation = ScreenOrientation.Landscape;
-            UnityEngine.Screen.fullScreen = true;
+            Screen.orientation = ScreenOrientation.Landscape;
+            Screen.fullScreen = true;
 
             SceneManager.LoadSceneAsync(1);
         }
@@ -72,7 +72,7 @@ public class MainMenuManager : SubActivity
     void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         SceneManager.sceneLoaded -= SceneLoaded;
-        UnityEngine.SceneManagement.SceneManager.SetActiveScene(scene);
+        SceneManager.SetActiveScene(scene);
         LoadingIndicator.Instance.Hide();
     }
     

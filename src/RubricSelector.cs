@@ -37,7 +37,7 @@ public class RubricSelector : MonoBehaviour
 
     public void AddNewsRub()
     {
-        AddRubric(new Rubric(1337, "Nuevo", 1, DateTime.Now));
+        AddRubric(new Rubric(API.NEWSRUBRICID, "Nuevo", 1, DateTime.Now));
     }
 
     public void AddRubric(Rubric r)
@@ -68,8 +68,8 @@ public class RubricSelector : MonoBehaviour
         //en el array de rubricas por id, buscamos la que tiene el id dado y ponemos su toggle a true
         for (int i = 0; i < rubricButtons.Count; i++)
         {
-            rubricButtons[i].GetComponent<Toggle>().isOn = rubricButtons[i].GetComponent<RubricButton>().rubricId==idActual;
-            if (rubricButtons[i].GetComponent<RubricButton>().rubricId == idActual)
+            rubricButtons[i].GetComponent<Toggle>().isOn = rubricButtons[i].rubricId==idActual;
+            if (rubricButtons[i].rubricId == idActual)
             {
                 scroll.horizontalNormalizedPosition = Mathf.Clamp01((rubricButtons[i].transform.localPosition.x-rubricButtons[i].GetComponent<RectTransform>().sizeDelta.x/2) / (rubricButtons[i].transform.parent.GetComponent<RectTransform>().sizeDelta.x));
             }

@@ -108,9 +108,9 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate, IPho
         {
             Utils.WaitAFrameAndDo(this, () => {
                 scroller.ScrollPosition = scrollPos;
-                // Rubric 1337 alone nudges the scroller content up by one unit after the position
-                // is restored.
-                if(idActual == 1337)
+                // The "Nuevo" rubric alone nudges the scroller content up by one unit after the
+                // position is restored.
+                if(idActual == API.NEWSRUBRICID)
                 {
                     RectTransform r = scroller.transform.GetChild(0).GetComponent<RectTransform>();
                     r.localPosition = new Vector3(r.localPosition.x, r.localPosition.y + 1f, r.localPosition.z);
